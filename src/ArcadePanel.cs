@@ -93,6 +93,7 @@ public class ArcadePanel : MonoEnhanced
 
     private void OnClickDouble()
     {
+        ADManager.Instance.CallRewardAD(ADCallback);
     }
 
     private void ADCallback()

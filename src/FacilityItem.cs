@@ -204,7 +204,7 @@ public class FacilityItem:MonoBehaviour
     private void OnClickUse1()
     {
         EventButtons[0].interactable=false;
-        if(mLevelInfo.Level<=2)
+        if(mLevelInfo.Level>=2)
         {
            EventButtons[1].interactable=true; 
         }

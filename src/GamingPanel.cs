@@ -93,6 +93,37 @@ public class GamingPanel : MonoEnhanced
     private float NotchValue;
     private Vector2 NotchOffset = Vector2.zero;
     private Vector2 DragPos;
+    public override void Init()
+    {
+        base.Init();
+        SettingsPanel.Init();
+        HelpPanel.Init();
+        RecordPanel.Init();
+        LotteryPanel.Init();
+        SnacksPanel.Init();
+        SnacksPanel2.Init();
+        ToyPanel.Init();
+        ToyPanel2.Init();
+        RefrigeratorPanel.Init();
+        ArcadePanel.Init();
+        TaskPanel.Init();
+        PublicityPanel.Init();
+        GoodsPanel.Init();
+        SausagePanel.Init();
+        ConstructPanel.Init();
+        GoodsButton.SetClickEvent(OnClickGoods);
+        PublicityButton.SetClickEvent(OnClickPublicity);
+        TaskButton.SetClickEvent(OnClickTask);
+        BuildButton.SetClickEvent(OnClickBuild);
+        LotteryButton.SetClickEvent(OnClickLottery);
+        ExpandButton.SetClickEvent(OnClickExpand);
+        PickupButton.SetClickEvent(OnClickPickup);
+        RecordButton.SetClickEvent(OnClickRecord);
+        HelpButton.SetClickEvent(OnClickHelp);
+        SettingsButton.SetClickEvent(OnClickSettings);
+        AddMoneyBTN.SetClickEvent(OnClickAddMoneny);
+    }
+
     public void ShowHelp()
     {
         // The help panel opens by itself only on the first run; the key defaults to 1, so a

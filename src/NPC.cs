@@ -90,9 +90,9 @@ public partial class NPC : MonoEnhanced
         BuyType = type;
         mBuyItemID = id;
 
-        // Facility 2008 is the sausage stand and uses its own panel type; every other facility
+        // Facility 2009 is the sausage machine and uses its own panel type; every other facility
         // goes through GetPanel.
-        if (facilityId != 2008)
+        if (facilityId != (int)FacilityType.Sausage)
         {
             targetPanel = NPCPath.Instance.GetPanel(facilityId);
         }
@@ -174,8 +174,7 @@ public partial class NPC : MonoEnhanced
                     GameCore.Instance.UpgradeTask(TaskType.SellAnyItem, 1);
                     GameCore.Instance.UpgradeTask(TaskType.ReceiveNPC, 1);
 
-                    // Sausage sales have no per-item achievement, and ice-cream buyers are tagged
-                    // as Snack by NPCPath.
+                    // Sausage sales have no per-item achievement.
                     switch(BuyType)
                     {
                         case ItemType.Toy:

@@ -146,9 +146,7 @@ public class NPCPath : MonoEnhanced
 
             case ItemType.IceCreame:
                 int id3 = GetID(GameCore.Instance.IcecreamGrids);
-                // Ice cream is passed as ItemType.Snack, so it earns no SellIcecream achievement
-                // from NPC.
-                npc.SetBuyItemID(ItemType.Snack, id3, (int)FacilityType.RefrigeratorShelf);
+                npc.SetBuyItemID(ItemType.IceCreame, id3, (int)FacilityType.RefrigeratorShelf);
                 return Path_Refrigerator;
 
             case ItemType.Sausage:

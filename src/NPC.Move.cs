@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// Walking part of NPC: in along MovePath to the stand, out along ExitPath.
+/// </summary>
+public partial class NPC
+{
+    private void OnMove()
+    {
+        transform.position = Vector3.MoveTowards(transform.position, MovePoint, MoveSpeed * Time.deltaTime);
+
+        if(transform.position == MovePoint)
+        {
+            // At the end of the path the visitor stands and buys for a short while.
+            if(MovePath.Count > 0)
+            {
+                MovePoint = MovePath[0].position;
+                MovePath.RemoveAt(0);
+            }
+            else
+            {
+                Status = NPCStatus.Buying;
+                BuyingTimer = UnityEngine.Random.Range(1f, 2f);
+                mAnim.SetBool("Walk", false);
+            }
+        }
+    }
+
+    private void OnExit()
+    {
+        transform.position = Vector3.MoveTowards(transform.position, MovePoint, MoveSpeed * Time.deltaTime);
+
+        if(transform.position == MovePoint)
+        {
+            if(ExitPath.Count > 0)
+            {
+                MovePoint = ExitPath[0].position;
+                ExitPath.RemoveAt(0);
+            }
+            else
+            {
+                Destroy(gameObject);
+            }
+        }
+    }
+}
