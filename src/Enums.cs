@@ -89,7 +89,6 @@ public enum FacilityType
 /// </summary>
 public static class UIType
 {
-    public const int BEGIN = 0;
     public const int GAMEING = 1;
 }
 
@@ -99,7 +98,6 @@ public static class UIType
 public static class SoundID
 {
     public const int UI_ERROR = 1;
-    public const int COIN = 8;
 }
 
 public interface IAchievementUpdater

@@ -67,7 +67,7 @@ public class GameCore : SingletonMono<GameCore>
     private GameSaveData mData;
     private ArcadePanel mArcadePanel;
     private float mArcadeTimer;
-    private bool mSaveAgain;
+    private bool mChanged;
     #endregion
 
     #region 存档
@@ -94,10 +94,10 @@ public class GameCore : SingletonMono<GameCore>
     private void Update()
     {
         // A change can go on after its Save (a bubble zeroes its income after AddMoney), so the
-        // next frame writes the save once more, with the final state.
-        if (mSaveAgain)
+        // save is written at the end of the frame's changes.
+        if (mChanged)
         {
-            mSaveAgain = false;
+            mChanged = false;
             Write();
         }
 
@@ -276,12 +276,11 @@ public class GameCore : SingletonMono<GameCore>
     }
 
     /// <summary>
-    /// Writes the save now and once more next frame.
+    /// Marks the save to be written on the next Update.
     /// </summary>
     public void Save()
     {
-        Write();
-        mSaveAgain = true;
+        mChanged = true;
     }
 
     public void AddMoney(double count)

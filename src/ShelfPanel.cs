@@ -126,7 +126,6 @@ public class ShelfPanel : MonoEnhanced
                 grids[i].ItemID = stock.ItemID;
                 grids[i].Count = stock.Count;
                 GameCore.Instance.UpdateStockItem(new StockItemData { ItemID = stock.ItemID, Type = stock.Type, Count = -stock.Count });
-                GameCore.Instance.Save();
                 LoadData();
                 return;
             }
@@ -142,7 +141,6 @@ public class ShelfPanel : MonoEnhanced
         GameCore.Instance.UpdateStockItem(new StockItemData { ItemID = grid.ItemID, Type = Type, Count = grid.Count });
         grid.ItemID = 0;
         grid.Count = 0;
-        GameCore.Instance.Save();
         LoadData();
     }
     #endregion
