@@ -91,15 +91,19 @@ public class GameCore : SingletonMono<GameCore>
     #endregion
 
     #region 私有方法
+    /// <summary>
+    /// Also writes what the last frame changed after GameCore's Update.
+    /// </summary>
+    private void OnApplicationQuit()
+    {
+        Write();
+    }
+
     private void Update()
     {
         // A change can go on after its Save (a bubble zeroes its income after AddMoney), so the
-        // save is written at the end of the frame's changes.
-        if (mChanged)
-        {
-            mChanged = false;
-            Write();
-        }
+        // save is written on the frame after the changes.
+        Write();
 
         if (!Gaming || !IsUnlockFacility((int)FacilityID.Arcade))
         {
@@ -212,8 +216,16 @@ public class GameCore : SingletonMono<GameCore>
         Save();
     }
 
+    /// <summary>
+    /// Writes the save when something changed since the last write.
+    /// </summary>
     private void Write()
     {
+        if (!mChanged)
+        {
+            return;
+        }
+        mChanged = false;
         mData.SaveTime = DateTimeOffset.Now.ToUnixTimeSeconds();
         PlayerPrefs.SetString(SAVE_KEY, JsonUtility.ToJson(mData));
         PlayerPrefs.Save();

@@ -19,7 +19,7 @@ namespace UnityEngine
         // Called each frame after Update and before the end-of-frame destroys (the tweens run here). Kept by Reset.
         public static event Action OnFrame;
 
-        // One command a line until `quit` or the end of the input, then PlayerPrefs.Save(). An exception in the
+        // One command a line until `quit` or the end of the input, then Quit(). An exception in the
         // game's code is written to standard error and the game goes on, as the engine logs it (Execute throws it).
         public static void Run(TextReader input)
         {
@@ -29,6 +29,13 @@ namespace UnityEngine
                 try { if (!Execute(line)) return; }
                 catch (Exception e) { Console.Error.WriteLine(e); }
             }
+            Quit();
+        }
+
+        // OnApplicationQuit on every active behaviour, then PlayerPrefs.Save().
+        static void Quit()
+        {
+            Hierarchy.Walk(g => { foreach (var b in g.GetComponents<Behaviour>()) Hierarchy.Call(b, "OnApplicationQuit"); });
             PlayerPrefs.Save();
         }
 
@@ -45,7 +52,7 @@ namespace UnityEngine
             switch (cmd)
             {
                 case "quit":
-                    PlayerPrefs.Save();
+                    Quit();
                     return false;
                 case "click":
                     var button = Find<Button>(arg);
