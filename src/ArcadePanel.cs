@@ -103,5 +103,6 @@ public class ArcadePanel : MonoEnhanced
         ProfitLabel.text = "收益:0";
 
         FloatParent.CreateFloatMoney(DoubleButton.transform.position, transform);
+        TipObj.Hide();
     }
 }
