@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows one tip at a time for 1.5 s; a new tip replaces the current one. Only the Bar child is
-/// hidden, so this object stays active and its Update keeps counting.
+/// Shows each tip in turn for 1.5 s. Only the Bar child is hidden, so this object stays active and
+/// its Update keeps counting.
 /// </summary>
 public class TipBar : MonoEnhanced
 {
@@ -14,6 +15,7 @@ public class TipBar : MonoEnhanced
     private Text MessageText;
 
     private float Timer;
+    private Queue<string> Messages = new Queue<string>();
 
     public override void Init()
     {
@@ -23,20 +25,25 @@ public class TipBar : MonoEnhanced
 
     public void AddMessage(string msg)
     {
-        MessageText.text = msg;
-        Timer = 1.5f;
-        Bar.Show();
+        Messages.Enqueue(msg);
     }
 
     private void Update()
     {
+        Timer -= Time.deltaTime;
         if (Timer > 0)
         {
-            Timer -= Time.deltaTime;
-            if (Timer <= 0)
-            {
-                Bar.Hide();
-            }
+            return;
+        }
+        if (Messages.Count > 0)
+        {
+            MessageText.text = Messages.Dequeue();
+            Timer = 1.5f;
+            Bar.Show();
+        }
+        else
+        {
+            Bar.Hide();
         }
     }
 }

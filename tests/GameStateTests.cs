@@ -86,10 +86,12 @@ public class GameStateTests
     {
         using var g = new Game();
         g.Begin();
-        g.Run("click AddMoneyBTN");
-        Assert.Equal("10.5万", g.Text("GamingPanel/MoneyText"));
+        g.Run("click AddMoneyBTN", "click AddMoneyBTN");
+        Assert.Equal("20.5万", g.Text("GamingPanel/MoneyText"));
         Assert.Equal("感谢您的支持!获得10万金钱!", g.Text("TipBar/Bar/MessageText"));
-        g.Run("wait 2");
+        g.Run("wait 2.4");
+        Assert.Equal("感谢您的支持!获得10万金钱!", g.Text("TipBar/Bar/MessageText"));
+        g.Run("wait 1");
         Assert.Null(g.Text("TipBar/Bar/MessageText"));
     }
 

@@ -53,7 +53,7 @@ public class GoodsAndFacilityTests
         Assert.Equal("特殊商品需要在抽奖界面解锁!", Msg(g));
         g.Run(Toy + 4, "click UnlockButton");
         Assert.StartsWith("金钱不足!", Ask(g));
-        g.Run("click NoButton", Snack + 4, "click UnlockButton");
+        g.Run("click NoButton", "wait 1.5", Snack + 4, "click UnlockButton");
         Assert.Equal("人气不足!", Msg(g));
         Assert.Equal((5000d, 2), (Core.Money, Core.UnlockToyItems.Count + Core.UnlockSnackItems.Count));
     }
