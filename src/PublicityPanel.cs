@@ -3,14 +3,8 @@ using UnityEngine;
 /// <summary>
 /// One button per buff; a tap starts that buff.
 /// </summary>
-public class PublicityPanel : MonoEnhanced
+public class PublicityPanel : PopupPanel
 {
-    [SerializeField]
-    private EButton CloseButton;
-
-    [SerializeField]
-    private EButton SelfButton;
-
     [SerializeField]
     private Transform ItemParent;
 
@@ -20,15 +14,12 @@ public class PublicityPanel : MonoEnhanced
     public override void Init()
     {
         base.Init();
-        CloseButton.SetClickEvent(Disable);
-        SelfButton.SetClickEvent(Disable);
         foreach (var data in DataManager.Instance.BuffDatas)
         {
             EButton button = Utils.CreateGameObject<EButton>(ItemPrefab, ItemParent);
             button.SetText(data.Name + ":" + data.Des);
             button.SetClickEvent(() => OnClickBuff(data));
         }
-        Disable();
     }
 
     private void OnClickBuff(BuffData data)

@@ -1,21 +1,6 @@
-using UnityEngine;
-
 /// <summary>
 /// Record screen; the scripts give it nothing beyond opening and closing.
 /// </summary>
-public class RecordPanel : MonoEnhanced
+public class RecordPanel : PopupPanel
 {
-    [SerializeField]
-    private EButton CloseButton;
-
-    [SerializeField]
-    private EButton SelfButton;
-
-    public override void Init()
-    {
-        base.Init();
-        CloseButton.SetClickEvent(Disable);
-        SelfButton.SetClickEvent(Disable);
-        Disable();
-    }
 }

@@ -4,27 +4,13 @@ using UnityEngine.UI;
 /// <summary>
 /// Sausage machine: shows the sausage stock, and each sale adds item 1088's price to bubble 2009.
 /// </summary>
-public class SausagePanel : MonoEnhanced
+public class SausagePanel : PopupPanel
 {
-    [SerializeField]
-    private EButton CloseButton;
-
-    [SerializeField]
-    private EButton SelfButton;
-
     [SerializeField]
     private Text StockText;
 
     [SerializeField]
     private FloatObjectParent FloatParent;
-
-    public override void Init()
-    {
-        base.Init();
-        CloseButton.SetClickEvent(Disable);
-        SelfButton.SetClickEvent(Disable);
-        Disable();
-    }
 
     private void OnEnable()
     {

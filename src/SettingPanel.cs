@@ -4,14 +4,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Music on/off (MUSIC_ENABLE, default on) and the notch value (NOTCH_VALUE, default 0).
 /// </summary>
-public class SettingPanel : MonoEnhanced
+public class SettingPanel : PopupPanel
 {
-    [SerializeField]
-    private EButton CloseButton;
-
-    [SerializeField]
-    private EButton SelfButton;
-
     [SerializeField]
     private EButton MusicButton;
 
@@ -21,11 +15,8 @@ public class SettingPanel : MonoEnhanced
     public override void Init()
     {
         base.Init();
-        CloseButton.SetClickEvent(Disable);
-        SelfButton.SetClickEvent(Disable);
         MusicButton.SetClickEvent(OnClickMusic);
         NotchInput.SetEndEditEvent(OnEndEditNotch);
-        Disable();
     }
 
     private void OnEnable()

@@ -6,17 +6,13 @@ using UnityEngine.UI;
 /// Shelf of one facility: its unlocked slots on top, the stock of its item type below. A tap on a
 /// stock item puts the whole stock on the first empty slot; a tap on a filled slot takes it back.
 /// </summary>
-public class ShelfPanel : MonoEnhanced
+public class ShelfPanel : PopupPanel
 {
     #region __Serilized_Field__
     [SerializeField]
     private int FacilityID;
     [SerializeField]
     private ItemType Type;
-    [SerializeField]
-    private EButton CloseButton;
-    [SerializeField]
-    private EButton SelfButton;
     [SerializeField]
     private Transform GridParent;
     [SerializeField]
@@ -34,10 +30,7 @@ public class ShelfPanel : MonoEnhanced
     public override void Init()
     {
         base.Init();
-        CloseButton.SetClickEvent(Disable);
-        SelfButton.SetClickEvent(Disable);
         Items = new List<GameObject>();
-        Disable();
     }
 
     private void OnEnable()
