@@ -18,10 +18,10 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
             => TweenerCore.Start(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue);
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
             => TweenerCore.Start(target, duration, () => target.position, v => target.position = v, endValue);
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
