@@ -31,6 +31,7 @@ public class AchievementItem : MonoBehaviour, IAchievementUpdater
     private TaskPanel mPanel;
     private int       mCurrentProgress;
     private int       mLevel;
+    private bool      mClaiming;
 
     private void Awake()
     {
@@ -127,7 +128,8 @@ public class AchievementItem : MonoBehaviour, IAchievementUpdater
 
         mSaveData.Progress += count;
 
-        if (mSaveData.Progress >= Data.Conditions[mLevel - 1])
+        // While a claimed tier slides out, its button stays off until OnFinish moves to the next.
+        if (mSaveData.Progress >= Data.Conditions[mLevel - 1] && !mClaiming)
         {
             FininshButton.interactable = true;
             FininshButton.SetText("完成");
@@ -153,6 +155,7 @@ public class AchievementItem : MonoBehaviour, IAchievementUpdater
         if (mSaveData.Progress >= Data.Conditions[mLevel - 1])
         {
             FininshButton.interactable = false;
+            mClaiming = true;
             // Progress is not reset on claim, so surplus progress carries over to the next tier's
             // check.
             this.BlockRect.DOAnchorPos(new Vector2(-844, 0), 0.5f).OnComplete(OnFinish);
@@ -168,6 +171,7 @@ public class AchievementItem : MonoBehaviour, IAchievementUpdater
 
     private void OnFinish()
     {
+        mClaiming = false;
         // The final tier clamps progress to its condition and pushes the level past the count,
         // which ends further updates.
         if (mLevel == Data.Conditions.Count && mSaveData.Progress >= Data.Conditions[mLevel - 1])

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -143,8 +144,7 @@ public class DataManager : SingletonMono<DataManager>
 
     void LoadLotteryInfo()
     {
-        // Columns: ID, name, probability. float.Parse uses the current culture, so decimal
-        // separators depend on the device locale.
+        // Columns: ID, name, probability. Decimals are read with a point whatever the device locale.
         string[] raw = Resources.Load<TextAsset>("Datas/Lottery").text.Split('\n');
         for (int i = 0; i < raw.Length; i++)
         {
@@ -152,7 +152,7 @@ public class DataManager : SingletonMono<DataManager>
             LotteryData data = new LotteryData();
             data.ID = int.Parse(array[0]);
             data.Name = array[1];
-            data.Probability = float.Parse(array[2]);
+            data.Probability = float.Parse(array[2], CultureInfo.InvariantCulture);
             this.LotteryList.Add(data);
         }
     }
@@ -166,8 +166,8 @@ public class DataManager : SingletonMono<DataManager>
             NPCData data = new NPCData();
             data.NPCID = int.Parse(array[0]);
             data.NPCName = array[1];
-            data.Probability = float.Parse(array[2]);
-            data.BuyProbability = float.Parse(array[3]);
+            data.Probability = float.Parse(array[2], CultureInfo.InvariantCulture);
+            data.BuyProbability = float.Parse(array[3], CultureInfo.InvariantCulture);
             this.NPCDatas.Add(data);
         }
     }
@@ -210,7 +210,7 @@ public class DataManager : SingletonMono<DataManager>
             string[] profitIncomes = array[7].Split('|');
             for (int j = 0; j < profitIncomes.Length; j++)
             {
-                data.ProfitIncome.Add(float.Parse(profitIncomes[j]));
+                data.ProfitIncome.Add(float.Parse(profitIncomes[j], CultureInfo.InvariantCulture));
             }
             string[] profitMaxes = array[8].Split('|');
             for (int j = 0; j < profitMaxes.Length; j++)
@@ -241,7 +241,7 @@ public class DataManager : SingletonMono<DataManager>
             data.TaskName = array[1];
             data.TaskDescription = array[2];
             data.RewardType = (RewardType)(int.Parse(array[3]));
-            data.RewardCount = float.Parse(array[4]);
+            data.RewardCount = float.Parse(array[4], CultureInfo.InvariantCulture);
             data.Type = (TaskType)(int.Parse(array[5]));
             data.SpecificID = int.Parse(array[6]);
             data.TaskCount = int.Parse(array[7]);
@@ -322,7 +322,7 @@ public class DataManager : SingletonMono<DataManager>
             data.Name = array[1];
             data.Time = int.Parse(array[2]);
             data.Popularity = int.Parse(array[3]);
-            data.Income = float.Parse(array[4]);
+            data.Income = float.Parse(array[4], CultureInfo.InvariantCulture);
             data.Des = array[5];
             this.BuffDatas.Add(data);
         }

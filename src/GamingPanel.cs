@@ -386,7 +386,7 @@ public class GamingPanel : MonoEnhanced
 
     private bool IsNotOnUI()
     {
-        if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+        if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
         {
             return true;
         }

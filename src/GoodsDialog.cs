@@ -48,7 +48,7 @@ public class GoodsDialog : MonoEnhanced
     /// value rather than recomputing it.
     /// </summary>
     private ItemData mData;
-    private int TotalCost;
+    private long TotalCost;
   
 
     private void Awake()
@@ -158,7 +158,7 @@ public class GoodsDialog : MonoEnhanced
         int count = int.Parse(CountInput.text);
         count++;
         // The total is count times purchase price, so 3 units at 20 give 60.
-        TotalCost = count * mData.ItemPrice;
+        TotalCost = (long)count * mData.ItemPrice;
         TotalLabel.text ="共计:"+ TotalCost;
         CountInput.text = count.ToString();
     }
@@ -171,7 +171,7 @@ public class GoodsDialog : MonoEnhanced
         {
             count = 0;
         }
-        TotalCost = count * mData.ItemPrice;
+        TotalCost = (long)count * mData.ItemPrice;
         TotalLabel.text = "共计:" + TotalCost;
         CountInput.text = count.ToString();
     }
@@ -189,7 +189,7 @@ public class GoodsDialog : MonoEnhanced
             TotalLabel.text = "共计:0";
             return;
         }
-        TotalCost = count * mData.ItemPrice;
+        TotalCost = (long)count * mData.ItemPrice;
         TotalLabel.text = "共计:" + TotalCost;
     }
 

@@ -153,8 +153,8 @@ public class NPCManager : MonoBehaviour
 
     private bool IsNotOnUI()
     {
-        // The touch's fingerId is passed, so that touch has to exist when the mouse-down fires.
-        if(!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+        // The touch's fingerId is passed; a mouse click with no touch asks for the mouse pointer (-1).
+        if(!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
         {
             return true;
         }

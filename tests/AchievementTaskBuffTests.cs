@@ -33,7 +33,7 @@ public class AchievementTaskBuffTests
     static string Today => DateTime.Now.ToString("yyyy-MM-dd");
 
     [Fact]
-    public void BuyingTenCompletesThenClaimPaysFliesCoinAndShowsNextTierAfterRestart()
+    public void BuyingTenCompletesThenClaimPaysOnceFliesCoinAndShowsNextTierAfterRestart()
     {
         using var g = Open();
         Assert.Equal(DataManager.Instance.Achievements.Count, g.Screen().Count(l => l.EndsWith("/FininshButton [disabled]")));
@@ -45,8 +45,10 @@ public class AchievementTaskBuffTests
         Assert.Equal(m + 500, Money);
         Assert.Contains("image Canvas/GamingPanel/FloatObjParent/FloatMoney(Clone)", o);
         Assert.Contains("sound One shot audio: 08_coin volume 1", o);
+        Buy(g, 10);
+        Assert.Contains("disabled: FininshButton", g.Run("click FininshButton"));
         g.Run("wait 1.2", "quit");
-        const string next = "进货能手|累计进货50件商品|奖励:2000金币|0.20|未完成";
+        const string next = "进货能手|累计进货50件商品|奖励:2000金币|0.40|未完成";
         Assert.Equal(next, Row(g));
         g.Start();
         Open(g);

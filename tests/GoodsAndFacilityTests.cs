@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -58,24 +59,34 @@ public class GoodsAndFacilityTests
         Assert.Equal((5000d, 2), (Core.Money, Core.UnlockToyItems.Count + Core.UnlockSnackItems.Count));
     }
 
-    // 否 draws nothing; draws by chance until 幸运星, which then can be bought and shelved, also after a restart.
+    // 否 draws nothing; draws by chance, read alike where decimals are written with a comma, until 幸运星,
+    // which then can be bought and shelved, also after a restart.
     [Fact]
     public void LotteryDrawUnlocksSpecialGoods()
     {
-        using var g = Play("click LotteryButton", "click DrawButton", "click NoButton");
-        Assert.True(string.IsNullOrEmpty(g.Text("PrizeLabel")));
-        var prizes = new System.Collections.Generic.List<string>();
-        for (int i = 0; i < 100 && !Core.UnlockToyItems.Contains(1012); i++)
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
         {
-            g.Run("click DrawButton", "click YesButton");
-            prizes.Add(g.Text("PrizeLabel"));
+            using var g = Play("click LotteryButton", "click DrawButton", "click NoButton");
+            Assert.True(string.IsNullOrEmpty(g.Text("PrizeLabel")));
+            var prizes = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < 100 && !Core.UnlockToyItems.Contains(1012); i++)
+            {
+                g.Run("click DrawButton", "click YesButton");
+                prizes.Add(g.Text("PrizeLabel"));
+            }
+            Assert.Equal(("谢谢参与", "幸运星"), (prizes[0], prizes.Last()));
+            g.Run("quit");
+            g.Start();
+            g.Begin();
+            g.Run("click GoodsButton", "wait 1", Toy + 5, "type CountInput 2", "click PurchaseButton", "click GoodsPanel/CloseButton", "wait 1", "tap 2001", "click ToyPanel/StockParent/ShelfItem(Clone)");
+            Assert.Equal("幸运星x2", g.Text("ToyPanel/GridParent/ShelfItem(Clone)/Label"));
         }
-        Assert.Equal(("谢谢参与", "幸运星"), (prizes[0], prizes.Last()));
-        g.Run("quit");
-        g.Start();
-        g.Begin();
-        g.Run("click GoodsButton", "wait 1", Toy + 5, "type CountInput 2", "click PurchaseButton", "click GoodsPanel/CloseButton", "wait 1", "tap 2001", "click ToyPanel/StockParent/ShelfItem(Clone)");
-        Assert.Equal("幸运星x2", g.Text("ToyPanel/GridParent/ShelfItem(Clone)/Label"));
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     // +, − and a typed count keep the total; purchase charges it, adds to the stock.
