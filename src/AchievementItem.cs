@@ -2,9 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-/* <TOSEARCH> 
- * « public class AchievementItem : MonoBehaviour, IAchievementUpdater » 
- * </TOSEARCH> */
 public class AchievementItem : MonoBehaviour, IAchievementUpdater
 {
     [SerializeField]
@@ -66,9 +63,6 @@ public class AchievementItem : MonoBehaviour, IAchievementUpdater
         }
     }
 
-    /* <TOSEARCH> 
-     * « public void SetSaveData ( AchievementSaveData saveData ) » 
-     * </TOSEARCH> */
     public void SetSaveData(AchievementSaveData saveData)
     {
         this.mSaveData.ID = saveData.ID;
@@ -110,9 +104,6 @@ public class AchievementItem : MonoBehaviour, IAchievementUpdater
         FininshButton.SetText("已达成");
     }
 
-    /* <TOSEARCH> 
-     * « public void UpdateData ( AchievementType type, int count ) » 
-     * </TOSEARCH> */
     public void UpdateData(AchievementType type, int count)
     {
         if (Data.Type != type)
@@ -142,9 +133,6 @@ public class AchievementItem : MonoBehaviour, IAchievementUpdater
         GameCore.Instance.UpdateAchievement(mSaveData);
     }
 
-    /* <TOSEARCH> 
-     * « public void LoadSaveInfo ( AchievementSaveData data ) » 
-     * </TOSEARCH> */
     public void LoadSaveInfo(AchievementSaveData data)
     {
 

@@ -2,9 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-/* <TOSEARCH> 
- * « public class ArcadePanel : MonoEnhanced » 
- * </TOSEARCH> */
 public class ArcadePanel : MonoEnhanced
 {
     [SerializeField]
@@ -65,9 +62,6 @@ public class ArcadePanel : MonoEnhanced
         AnimRect.DOAnchorPos(EndPos, 0.5f).OnComplete(Disable);
     }
 
-    /* <TOSEARCH> 
-     * « public void SetMoneyLabel ( int count ) » 
-     * </TOSEARCH> */
     public void SetMoneyLabel(int count)
     {
         ProfitLabel.text = "收益:" + Utils.NumberAbbreviation(count);

@@ -2,9 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-/* <TOSEARCH> 
- * « public class BeginPanel : MonoEnhanced » 
- * </TOSEARCH> */
 public class BeginPanel : MonoEnhanced
 {
     [SerializeField]

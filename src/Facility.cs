@@ -1,16 +1,10 @@
 using UnityEngine;
 
-/* <TOSEARCH> 
- * « public class Facility : MonoBehaviour » 
- * </TOSEARCH> */
 public class Facility : MonoBehaviour
 {
     public int FacilityID;
     public Transform MoneyMark;
     
-    /* <TOSEARCH> 
-     * « public void Check ( ) » 
-     * </TOSEARCH> */
     public void Check()
     {
         // Level 0 means the facility is not owned, so it is hidden.

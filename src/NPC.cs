@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-/* <TOSEARCH> 
- * « public class NPC : MonoEnhanced » 
- * </TOSEARCH> */
 public partial class NPC : MonoEnhanced
 {
     public int ID;
@@ -57,9 +54,6 @@ public partial class NPC : MonoEnhanced
         }
     }
 
-    /* <TOSEARCH> 
-     * « public void SetBehaviour ( ItemType type ) » 
-     * </TOSEARCH> */
     public void SetBehaviour(ItemType type) 
     {
         // An empty path means no route is available for this type, so the visitor is removed at
@@ -194,9 +188,6 @@ public partial class NPC : MonoEnhanced
         }
     }
 
-    /* <TOSEARCH> 
-     * « public void ClickNPCRich ( ) » 
-     * </TOSEARCH> */
     public void ClickNPCRich()
     {
         ClickCount--;

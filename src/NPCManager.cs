@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-/* <TOSEARCH> 
- * « public class NPCManager : MonoBehaviour » 
- * </TOSEARCH> */
 public class NPCManager : MonoBehaviour
 {
     private float Timer = 7.5f;

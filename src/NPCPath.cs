@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/* <TOSEARCH> 
- * « public class NPCPath : MonoEnhanced » 
- * </TOSEARCH> */
 public class NPCPath : MonoEnhanced
 {
     public static NPCPath Instance { get; private set; }
@@ -94,9 +91,6 @@ public class NPCPath : MonoEnhanced
         Snack2ShelfPathes.Add(Path_SnackShelf2_1);
     }
 
-    /* <TOSEARCH> 
-     * « public Transform [ ] GetPath ( ItemType type, NPC npc ) » 
-     * </TOSEARCH> */
     public Transform[] GetPath(ItemType type, NPC npc) 
     {
         switch(type)
@@ -159,9 +153,6 @@ public class NPCPath : MonoEnhanced
         return null;
     }
 
-    /* <TOSEARCH> 
-     * « public ShelfPanel GetPanel ( int id ) » 
-     * </TOSEARCH> */
     public ShelfPanel GetPanel(int id)
     {
         switch(id)

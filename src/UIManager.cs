@@ -5,9 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-/* <TOSEARCH> 
- * « public class UIManager » 
- * </TOSEARCH> */
 public class UIManager : MonoEnhanced
 {
     [SerializeField]
@@ -66,9 +63,6 @@ public class UIManager : MonoEnhanced
         Init();
     }
 
-    /* <TOSEARCH> 
-     * « public override void Init ( ) » 
-     * </TOSEARCH> */
     public override void Init()
     {
         base.Init();
@@ -90,9 +84,6 @@ public class UIManager : MonoEnhanced
         GamingPanel.ShowHelp();
     }
 
-    /* <TOSEARCH> 
-     * « public void SwitchUI ( int index ) » 
-     * </TOSEARCH> */
     public void SwitchUI(int index)
     {
         switch(index)
@@ -109,9 +100,6 @@ public class UIManager : MonoEnhanced
         }
     }
 
-    /* <TOSEARCH> 
-     * « public void LoadGamingScene ( ) » 
-     * </TOSEARCH> */
     public void LoadGamingScene()
     {
         LoadingPanel.OnLoadScene();
@@ -121,9 +109,6 @@ public class UIManager : MonoEnhanced
     {
     }
 
-    /* <TOSEARCH> 
-     * « public void NotchFix ( ) » 
-     * </TOSEARCH> */
     public void NotchFix()
     {
         GamingPanel.NotchFix();
@@ -155,9 +140,6 @@ public class UIManager : MonoEnhanced
     }
 
 
-    /* <TOSEARCH> 
-     * « public void LoadUIData ( ) » 
-     * </TOSEARCH> */
     public void LoadUIData()
     {
         GamingPanel.LoadData();
@@ -168,9 +150,6 @@ public class UIManager : MonoEnhanced
         return GamingPanel.GetIncomeData();
     }
 
-    /* <TOSEARCH> 
-     * « public void RefreshFacilitites ( ) » 
-     * </TOSEARCH> */
     public void RefreshFacilitites()
     {
         GamingPanel.CheckFacilities();
