@@ -35,8 +35,8 @@ public class ArcadePanel : MonoEnhanced
     {
         base.Init(); 
 
-        SelfButton.SetClickEvent(OnClickClick);
-        CloseButton.SetClickEvent(OnClickClick);
+        SelfButton.SetClickEvent(OnClickClose);
+        CloseButton.SetClickEvent(OnClickClose);
         ObtainButton.SetClickEvent(OnClickObtain);
         DoubleButton.SetClickEvent(OnClickDouble);
 
@@ -57,7 +57,7 @@ public class ArcadePanel : MonoEnhanced
         AnimRect.DOAnchorPos(Vector2.zero, 0.5f);
     }
 
-    private void OnClickClick()
+    private void OnClickClose()
     {
         AnimRect.DOAnchorPos(EndPos, 0.5f).OnComplete(Disable);
     }

@@ -27,7 +27,7 @@ public class FacilityPanel:MonoEnhanced
     {
         base.Init();
         Close.SetClickEvent(Disable);
-        SelfButton.SetClickEvent(OnClickClick);
+        SelfButton.SetClickEvent(OnClickClose);
         // Starts just above the visible area: half the screen height plus half the panel height.
         EndPos.y = Screen.height/2f+AnimRect.sizeDelta.y/2;
         AnimRect.anchoredPosition = EndPos;
@@ -51,7 +51,7 @@ public class FacilityPanel:MonoEnhanced
     }
     #endregion
     #region 事件
-    private void OnClickClick()
+    private void OnClickClose()
     {
       // Disables only after the slide-out ends, so the animation can play.
       AnimRect.DOAnchorPos(EndPos,0.5f).OnComplete(Disable);

@@ -47,8 +47,8 @@ public class HelpPanel : MonoEnhanced
         HelpContents.Add("可以通过滑动或者点击收集货柜上出售商品后累计到的金钱。");
         HelpContents.Add("通过抽奖功能可以解锁特殊的商品或一定数量的特殊商品。");
         HelpContents.Add("比较低概率出现富有NPC时，快速点击交互获得额外金钱。");
-        SelfButton.SetClickEvent(OnClickClick);
-        CloseButton.SetClickEvent(OnClickClick);
+        SelfButton.SetClickEvent(OnClickClose);
+        CloseButton.SetClickEvent(OnClickClose);
         PrevioursButton.SetClickEvent(OnClickPrevious);
         NextButton.SetClickEvent(OnClickNext);
         // The hidden position is half a screen plus half the panel's height upward, which puts it
@@ -76,7 +76,7 @@ public class HelpPanel : MonoEnhanced
 
     #region __Private_Method__
 
-    private void OnClickClick()
+    private void OnClickClose()
     {
         AnimRect.DOAnchorPos(EndPos, 0.5f).OnComplete(Disable);
     }

@@ -30,8 +30,8 @@ public class TaskPanel : MonoEnhanced
     public override void Init()
     {
         base.Init();
-        CloseButton.SetClickEvent(OnClickClick);
-        SelfButton.SetClickEvent(OnClickClick);
+        CloseButton.SetClickEvent(OnClickClose);
+        SelfButton.SetClickEvent(OnClickClose);
         // Starts just above the visible area, as the help panel does.
         EndPos.y = Screen.height / 2f + AnimRect.sizeDelta.y / 2f;
         AnimRect.anchoredPosition = EndPos;
@@ -43,7 +43,7 @@ public class TaskPanel : MonoEnhanced
         AnimRect.DOAnchorPos(Vector2.zero, 0.5f);
     }
 
-    private void OnClickClick()
+    private void OnClickClose()
     {
         AnimRect.DOAnchorPos(EndPos, 0.5f).OnComplete(Disable);
     }
