@@ -113,12 +113,12 @@ public class FacilityDialog:MonoEnhanced
     /// </summary>
     private void OnUnlock()
     {
-       if(SingletonMono<GameCore>.Instance.Money>=mData.UnlockPrice[0])
+       if(GameCore.Instance.Money>=mData.UnlockPrice[0])
        {
-        if(SingletonMono<GameCore>.Instance.Popularity>=mData.PopularityRequires[0])
+        if(GameCore.Instance.Popularity>=mData.PopularityRequires[0])
         {
         UIManager.Instance.AddTipMessage("解锁成功");
-        SingletonMono<GameCore>.Instance.AddMoney(-mData.UnlockPrice[0]);
+        GameCore.Instance.AddMoney(-mData.UnlockPrice[0]);
         // mLevel is still 0 here, so this label reads the unlock price again.
         EventButton.SetText("升级(" + mData.UnlockPrice[mLevel] + ")");
         EventButton.SetClickEvent(OnClickUpgrade, true);
@@ -128,14 +128,14 @@ public class FacilityDialog:MonoEnhanced
         TakeAttrDes(mLevel);
         // Level is saved before the list reloads and income is recalculated, so both read the new
         // level.
-        SingletonMono<GameCore>.Instance.OnUpgradeFacility(mInfo);
+        GameCore.Instance.OnUpgradeFacility(mInfo);
         MainPanel.LoadData();
         UIManager.Instance.RefreshFacilitites();
-        SingletonMono<GameCore>.Instance.CalculateMinutesIncome();
-        SingletonMono<GameCore>.Instance.CalculatePopularity();
+        GameCore.Instance.CalculateMinutesIncome();
+        GameCore.Instance.CalculatePopularity();
         if(CheckFacilityUnlock())
         {
-            SingletonMono<GameCore>.Instance.UpgradeAchievement(AchievementType.UnlockAllFacitiy, 1);
+            GameCore.Instance.UpgradeAchievement(AchievementType.UnlockAllFacitiy, 1);
         }
         Disable();
         }
@@ -156,12 +156,12 @@ public class FacilityDialog:MonoEnhanced
     /// </summary>
     private void OnClickUpgrade()
     {
-        if(SingletonMono<GameCore>.Instance.Money>=mData.UnlockPrice[mLevel])
+        if(GameCore.Instance.Money>=mData.UnlockPrice[mLevel])
         {
-            if(SingletonMono<GameCore>.Instance.Popularity>=mData.PopularityRequires[mLevel])
+            if(GameCore.Instance.Popularity>=mData.PopularityRequires[mLevel])
             {
              UIManager.Instance.AddTipMessage("升级成功");
-             SingletonMono<GameCore>.Instance.AddMoney(-mData.UnlockPrice[mLevel]);
+             GameCore.Instance.AddMoney(-mData.UnlockPrice[mLevel]);
              mInfo.Level+=1;
              mLevel+=1;
              // Bonuses shown are for the page just bought, one below the new level.
@@ -174,15 +174,15 @@ public class FacilityDialog:MonoEnhanced
              {
                 EventButton.interactable=false; 
              }
-             SingletonMono<GameCore>.Instance.OnUpgradeFacility(mInfo);
+             GameCore.Instance.OnUpgradeFacility(mInfo);
              MainPanel.LoadData();
-             SingletonMono<GameCore>.Instance.CalculateMinutesIncome();
-             SingletonMono<GameCore>.Instance.CalculatePopularity();
+             GameCore.Instance.CalculateMinutesIncome();
+             GameCore.Instance.CalculatePopularity();
              // Group achievements are checked first, then the all-facilities-maxed one.
              CheckAchievement();
              if(CheckFacilityLevelMax())
              {
-               SingletonMono<GameCore>.Instance.UpgradeAchievement(AchievementType.FullLevelFacility, 1);
+               GameCore.Instance.UpgradeAchievement(AchievementType.FullLevelFacility, 1);
              }
              Disable();
             }
@@ -240,7 +240,7 @@ public class FacilityDialog:MonoEnhanced
     /// </summary>
     private static bool CheckFacilityUnlock()
     {
-        foreach (var item in SingletonMono<GameCore>.Instance.FacilityLevelInfos)
+        foreach (var item in GameCore.Instance.FacilityLevelInfos)
         {
             if (item.Level == 0)
                 return false;
@@ -249,7 +249,7 @@ public class FacilityDialog:MonoEnhanced
     }
     private static bool CheckFacilityLevelMax()
     {
-        foreach (var item in SingletonMono<GameCore>.Instance.FacilityLevelInfos)
+        foreach (var item in GameCore.Instance.FacilityLevelInfos)
         {
             if(item.Level != 3)
                 return false;
@@ -266,34 +266,34 @@ public class FacilityDialog:MonoEnhanced
         {
             case 2001:
             case 2002:
-            if(SingletonMono<GameCore>.Instance.FacilityLevelInfos[0].Level == 3&&SingletonMono<GameCore>.Instance.FacilityLevelInfos[1].Level == 3)
+            if(GameCore.Instance.FacilityLevelInfos[0].Level == 3&&GameCore.Instance.FacilityLevelInfos[1].Level == 3)
               {         
-                SingletonMono<GameCore>.Instance.UpgradeAchievement(AchievementType.UnlockToyF, 1);
+                GameCore.Instance.UpgradeAchievement(AchievementType.UnlockToyF, 1);
               }
               break;
             case 2003:
             case 2004:
-            if(SingletonMono<GameCore>.Instance.FacilityLevelInfos[2].Level == 3&&SingletonMono<GameCore>.Instance.FacilityLevelInfos[3].Level == 3)
+            if(GameCore.Instance.FacilityLevelInfos[2].Level == 3&&GameCore.Instance.FacilityLevelInfos[3].Level == 3)
               {         
-                SingletonMono<GameCore>.Instance.UpgradeAchievement(AchievementType.UnlockSnackF, 1);
+                GameCore.Instance.UpgradeAchievement(AchievementType.UnlockSnackF, 1);
               }
               break;
             case 2005:
-            if(SingletonMono<GameCore>.Instance.FacilityLevelInfos[4].Level == 3)
+            if(GameCore.Instance.FacilityLevelInfos[4].Level == 3)
               {         
-                SingletonMono<GameCore>.Instance.UpgradeAchievement(AchievementType.UnlockRefrigerator, 1);
+                GameCore.Instance.UpgradeAchievement(AchievementType.UnlockRefrigerator, 1);
               }
             break;
             case 2008:
-            if(SingletonMono<GameCore>.Instance.FacilityLevelInfos[7].Level == 3)
+            if(GameCore.Instance.FacilityLevelInfos[7].Level == 3)
               {         
-                SingletonMono<GameCore>.Instance.UpgradeAchievement(AchievementType.UnlockArcade, 1);
+                GameCore.Instance.UpgradeAchievement(AchievementType.UnlockArcade, 1);
               }
             break;
             case 2009:
-            if(SingletonMono<GameCore>.Instance.FacilityLevelInfos[8].Level == 3)
+            if(GameCore.Instance.FacilityLevelInfos[8].Level == 3)
               {         
-                SingletonMono<GameCore>.Instance.UpgradeAchievement(AchievementType.UnlockSausag, 1);
+                GameCore.Instance.UpgradeAchievement(AchievementType.UnlockSausag, 1);
               }
             break;
         }

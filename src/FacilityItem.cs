@@ -106,7 +106,7 @@ public class FacilityItem:MonoBehaviour
         mLevelInfo = levelInfo;
         if(mData.Type==0)
         {
-          SkinData = SingletonMono<GameCore>.Instance.GetSkinData(mData.FacilityID);
+          SkinData = GameCore.Instance.GetSkinData(mData.FacilityID);
         }
         if (mLevelInfo.Level>0)
         {
@@ -215,7 +215,7 @@ public class FacilityItem:MonoBehaviour
         // Here the index is saved before the look changes; the other two buttons do it in reverse
         // order.
         SkinData.Index=0;
-        SingletonMono<GameCore>.Instance.UpdateSkinData(SkinData);
+        GameCore.Instance.UpdateSkinData(SkinData);
         SkinManager.Instance.SwitchSkin(mData.FacilityID,0);
     }
     private void OnClickUse2()
@@ -228,7 +228,7 @@ public class FacilityItem:MonoBehaviour
         }
         SkinData.Index=1;
         SkinManager.Instance.SwitchSkin(mData.FacilityID,1);
-        SingletonMono<GameCore>.Instance.UpdateSkinData(SkinData);
+        GameCore.Instance.UpdateSkinData(SkinData);
     }
     private void OnClickUse3()
     {
@@ -237,7 +237,7 @@ public class FacilityItem:MonoBehaviour
         EventButtons[2].interactable=false;
         SkinData.Index=2;
         SkinManager.Instance.SwitchSkin(mData.FacilityID,2);
-        SingletonMono<GameCore>.Instance.UpdateSkinData(SkinData);
+        GameCore.Instance.UpdateSkinData(SkinData);
     }
     #endregion
 }

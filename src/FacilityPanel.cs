@@ -32,7 +32,7 @@ public class FacilityPanel:MonoEnhanced
         EndPos.y = Screen.height/2f+AnimRect.sizeDelta.y/2;
         AnimRect.anchoredPosition = EndPos;
         FacilityItems = new List<FacilityItem>();
-        foreach (var item in SingletonMono<DataManager>.Instance.FacilityList)
+        foreach (var item in DataManager.Instance.FacilityList)
         {
             var game = Utils.CreateGameObject<FacilityItem>(UpgradeItemPrefab, UpgradeItemsParent, Vector3.zero);
             FacilityItems.Add(game);
@@ -46,7 +46,7 @@ public class FacilityPanel:MonoEnhanced
         // Opening has a 5% chance of an interstitial ad, and only when one is loaded.
         if (ADManager.InterstitialADLoaded && Random.Range(0f, 1f) <= 0.05f)
         {
-            SingletonMono<ADManager>.Instance.CallInterstitialAD();
+            ADManager.Instance.CallInterstitialAD();
         }
     }
     #endregion
@@ -62,7 +62,7 @@ public class FacilityPanel:MonoEnhanced
     {
         for (int i = 0; i < FacilityItems.Count; i++)
         {
-            FacilityItems[i].OnLoadData(SingletonMono<GameCore>.Instance.FacilityLevelInfos[i]);
+            FacilityItems[i].OnLoadData(GameCore.Instance.FacilityLevelInfos[i]);
         }
     }
     public void OpenDetailDialog(FacilityData data,FacilityLevelInfo info,int l)

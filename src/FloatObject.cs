@@ -81,13 +81,13 @@ public class FloatObject : MonoBehaviour, IPointerEnterHandler
     public void OnPointerEnter(PointerEventData eventData)
     {
         // Pays the whole accumulated amount at once; the task counts it as sold amount.
-        SingletonMono<GameCore>.Instance.AddMoney(TotalIncome);
-        SingletonMono<GameCore>.Instance.UpgradeTask(TaskType.SellAmount, TotalIncome);
+        GameCore.Instance.AddMoney(TotalIncome);
+        GameCore.Instance.UpgradeTask(TaskType.SellAmount, TotalIncome);
 
         mParent.CreateFloatMoney(mRect.anchoredPosition);
         mParent.CreateFloatText(mRect.anchoredPosition, "+" + Utils.NumberAbbreviation(TotalIncome));
 
-        SingletonMono<AudioManager>.Instance.PlaySound(8, Camera.main.transform.position);
+        AudioManager.Instance.PlaySound(8, Camera.main.transform.position);
 
         // Reset only after the effects read TotalIncome, so the text shows the collected amount,
         // e.g. 1500 becomes "+" plus its abbreviation.

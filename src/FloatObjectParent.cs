@@ -77,7 +77,7 @@ public class FloatObjectParent : MonoBehaviour
 
     public void LoadMoneyData()
     {
-        foreach (var data in SingletonMono<GameCore>.Instance.ShelfMoneyList)
+        foreach (var data in GameCore.Instance.ShelfMoneyList)
         {
             // Zero entries are skipped so an empty shelf's bubble stays hidden.
             if(data.Money != 0)

@@ -48,7 +48,7 @@ public class SkinManager : MonoBehaviour
     public void LoadData()
     {
         // Applies each saved skin; every switch also recalculates income and popularity.
-        foreach (var item in SingletonMono<GameCore>.Instance.FacilitySkinDatas)
+        foreach (var item in GameCore.Instance.FacilitySkinDatas)
         {
             this.SwitchSkin(item.ID, item.Index);
         }
@@ -89,7 +89,7 @@ public class SkinManager : MonoBehaviour
                 break;
         }
         // Runs after every switch, since skin choice may affect income and popularity.
-        SingletonMono<GameCore>.Instance.CalculateMinutesIncome();
-        SingletonMono<GameCore>.Instance.CalculatePopularity();
+        GameCore.Instance.CalculateMinutesIncome();
+        GameCore.Instance.CalculatePopularity();
     }
 }
