@@ -79,7 +79,7 @@ public class AchievementItem : MonoBehaviour, IAchievementUpdater
             Description.text = Data.DesList[mLevel - 1];
             Reward.text = "奖励:" + Data.Rewards[mLevel - 1] + "金币";
 
-            ProgressBar.value = (float)mSaveData.Progress / (float)Data.Conditions[mLevel - 1];
+            ProgressBar.value = (float)mSaveData.Progress / Data.Conditions[mLevel - 1];
 
             if (mSaveData.Progress >= Data.Conditions[mLevel - 1])
             {
@@ -127,7 +127,7 @@ public class AchievementItem : MonoBehaviour, IAchievementUpdater
         }
 
         // The ratio can exceed 1 when progress overshoots the condition.
-        ProgressBar.value = (float)mSaveData.Progress / (float)Data.Conditions[mLevel - 1];
+        ProgressBar.value = (float)mSaveData.Progress / Data.Conditions[mLevel - 1];
 
 
         GameCore.Instance.UpdateAchievement(mSaveData);
@@ -190,7 +190,7 @@ public class AchievementItem : MonoBehaviour, IAchievementUpdater
 
             // With carried-over progress, the next tier can already show as partly or fully filled
             // while its button stays disabled until the next update.
-            ProgressBar.value = (float)mSaveData.Progress / (float)Data.Conditions[mSaveData.Level - 1];
+            ProgressBar.value = (float)mSaveData.Progress / Data.Conditions[mSaveData.Level - 1];
         }
 
         BlockRect.DOAnchorPos(Vector2.zero, 0.5f);

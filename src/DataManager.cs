@@ -129,8 +129,7 @@ public class DataManager : SingletonMono<DataManager>
             ItemData data = new ItemData();
             data.ItemID = int.Parse(array[0]);
             data.ItemName = array[1];
-            // Parsed as int and then narrowed to short before the enum cast.
-            data.Type = (ItemType)(short)int.Parse(array[2]);
+            data.Type = (ItemType)int.Parse(array[2]);
             data.HideItem = int.Parse(array[3]);
             data.ItemSellPrice = int.Parse(array[4]);
             data.ItemPrice = int.Parse(array[5]);

@@ -109,7 +109,7 @@ public class GoodsDialog : MonoEnhanced
             UnlockPart.Hide();
             ConditionsPart.Show();
             CPopulartiyLabel.text = "人气:<color=red>" + mData.UnlockPopularity+"</color>";
-            CMoneyLabel.text = "金钱:<color=red>" + Utils.NumberAbbreviation((long)mData.UnlockPrice) + "</color>";
+            CMoneyLabel.text = "金钱:<color=red>" + Utils.NumberAbbreviation(mData.UnlockPrice) + "</color>";
         }
     }
     #endregion

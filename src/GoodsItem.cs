@@ -1,5 +1,4 @@
 using DG.Tweening;
-using System.Security.Permissions;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

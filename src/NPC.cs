@@ -67,7 +67,7 @@ public partial class NPC : MonoEnhanced
         }
 
         // The exit route is the walk-in route reversed, so the visitor leaves the way it came.
-        ExitPath.AddRange(MovePath.ToArray());
+        ExitPath.AddRange(MovePath);
         ExitPath.Reverse();
         MoveSpeed = UnityEngine.Random.Range(0.65f, 0.95f);
 

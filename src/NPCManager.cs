@@ -78,15 +78,13 @@ public class NPCManager : MonoBehaviour
 
     private void CreateNPC()
     {
-        Vector3 tmp;
-        NPC _npc;
+        NPC npc;
 
         // 90% of spawns are normal visitors and 10% are rich.
         if (UnityEngine.Random.Range(0f, 1f) <= 0.9f)
         {
             GameObject go = NormalNPCPrefabs[UnityEngine.Random.Range(0, NormalNPCPrefabs.Length)];
-            tmp = NPCPoints[UnityEngine.Random.Range(0, NPCPoints.Length)].position;
-            _npc = Utils.CreateGameObject<NPC>(go, tmp);
+            npc = Utils.CreateGameObject<NPC>(go, NPCPoints[UnityEngine.Random.Range(0, NPCPoints.Length)].position);
 
             BuyItemType.Clear();
             BuyItemType.Add(ItemType.Toy);
@@ -108,18 +106,17 @@ public class NPCManager : MonoBehaviour
             // choose from every unlocked type.
             if(UnityEngine.Random.Range(0f, 1f) < 0.75f)
             {
-                _npc.SetBehaviour(BuyItemType[UnityEngine.Random.Range(0, 2)]);
+                npc.SetBehaviour(BuyItemType[UnityEngine.Random.Range(0, 2)]);
             }
             else
             {
-                _npc.SetBehaviour(BuyItemType[UnityEngine.Random.Range(0, BuyItemType.Count)]);
+                npc.SetBehaviour(BuyItemType[UnityEngine.Random.Range(0, BuyItemType.Count)]);
             }          
         }
         else
         {
             GameObject go = RichNPCPrefabs[UnityEngine.Random.Range(0, RichNPCPrefabs.Length)];
-            tmp = NPCPoints[UnityEngine.Random.Range(0, NPCPoints.Length)].position;
-            _npc = Utils.CreateGameObject<NPC>(go, tmp);
+            npc = Utils.CreateGameObject<NPC>(go, NPCPoints[UnityEngine.Random.Range(0, NPCPoints.Length)].position);
 
             BuyItemType.Clear();
             BuyItemType.Add(ItemType.Toy);
@@ -138,11 +135,11 @@ public class NPCManager : MonoBehaviour
             // Rich visitors use 70% instead of 75%.
             if (UnityEngine.Random.Range(0f, 1f) < 0.7f)
             {
-                _npc.SetBehaviour(BuyItemType[UnityEngine.Random.Range(0, 2)]);
+                npc.SetBehaviour(BuyItemType[UnityEngine.Random.Range(0, 2)]);
             }
             else
             {
-                _npc.SetBehaviour(BuyItemType[UnityEngine.Random.Range(0, BuyItemType.Count)]);
+                npc.SetBehaviour(BuyItemType[UnityEngine.Random.Range(0, BuyItemType.Count)]);
             }
         }
     }
