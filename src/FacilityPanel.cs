@@ -34,9 +34,9 @@ public class FacilityPanel:MonoEnhanced
         FacilityItems = new List<FacilityItem>();
         foreach (var item in DataManager.Instance.FacilityList)
         {
-            var game = Utils.CreateGameObject<FacilityItem>(UpgradeItemPrefab, UpgradeItemsParent, Vector3.zero);
-            FacilityItems.Add(game);
-            game.SetData(item, this);
+            var facilityItem = Utils.CreateGameObject<FacilityItem>(UpgradeItemPrefab, UpgradeItemsParent, Vector3.zero);
+            FacilityItems.Add(facilityItem);
+            facilityItem.SetData(item, this);
         }
         Disable();
     }

@@ -170,20 +170,20 @@ public class GamingPanel : MonoEnhanced
             DragTrail.SetPosition(DragPos);
         }
 
-        // Uses the touch from Input.GetTouch(0) to check for UI, so taps that land on a button do
-        // not also open a facility behind it.
+        // Checks the touch, or the mouse pointer, for UI, so taps that land on a button do not
+        // also open a facility behind it.
         if (Input.GetMouseButtonDown(0)&&IsNotOnUI())
         {
             // A zero-direction raycast only tests colliders lying under the tapped point.
             RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
             if (hit.collider!=null)
             {
-                Facility mFaclitity = hit.collider.GetComponent<Facility>();
-                if (mFaclitity)
+                Facility facility = hit.collider.GetComponent<Facility>();
+                if (facility)
                 {
                     // FacilityID is cast to int because Facility stores it as an int; GameBox and
                     // unknown IDs open nothing.
-                    switch (mFaclitity.FacilityID)
+                    switch (facility.FacilityID)
                     {
                         case (int)FacilityID.ToyShelf0:
                             ToyPanel.Enable();
